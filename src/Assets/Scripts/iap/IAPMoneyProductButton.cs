@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+using WelbeVel;
+using WelbeVel.IAP;
+using WelbeVel.Menus;
+
+public class IAPMoneyProductButton : vg_IAPProductButton {
+    [MenuName] public int productPurchaseMessage;
+
+	public int money;
+
+	public Text moneyText;
+	protected override void Awake()
+	{
+		base.Awake();
+		if(moneyText != null ) 
+		{
+			moneyText.text = money.ToString();
+		}
+	}
+	protected override void ProductPurchase(vg_IAPManagers.IAPProduct product)
+	{
+		MessageMenu menu = MenuManager.instance.OpenMenu(productPurchaseMessage, false, false).menu.GetComponent<MessageMenu>();
+		menu.text.text = "You have received $" + money;
+		AchievementsManager.instance.ProgressAchievement(AchievementsManager.AchievementsType.BuyIAP , 1, true);
+		GameData.instance.AddMoney(money);
+	}
+}
