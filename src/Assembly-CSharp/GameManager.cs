@@ -87,6 +87,7 @@ public class GameManager : MonoBehaviour
 		{
 			this.GameOver(GameManager.GameOverType.OutOfTime);
 		};
+		this.gameHud.parkTimer.onComplete = this.NextObjective;
 		this.state.SetState(GameManager.GameState.GameStartUp, false);
 	}
 	private void Update()

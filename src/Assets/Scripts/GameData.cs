@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using WelbeVel;
+using Serialize = WelbeVel.Serialize;
 using UnityEngine.SceneManagement;
 
 public class GameData : Singleton<GameData> {

@@ -1,0 +1,7 @@
+namespace WelbeVel.Menus
+{
+    public interface IMenuActive
+    {
+        void MenuActive();
+    }
+}

@@ -1,0 +1,7 @@
+namespace WelbeVel.Menus
+{
+    public interface IMenuInActive
+    {
+        void MenuInActive();
+    }
+}

@@ -1,0 +1,7 @@
+namespace WelbeVel.Menus
+{
+    public enum MessageType
+    {
+        Default, RateMe
+    }
+}
