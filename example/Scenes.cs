@@ -23,6 +23,7 @@ namespace Example
         {
             GameObject go = new GameObject(name);
             go.transform.parent = parent;
+            go.transform.localPosition = Vector3.zero;
             return go;
         }
 
