@@ -70,6 +70,8 @@ public class MissionTests
         Assert.True(mission.parkSpot[1].gameObject.activeSelf);
         Assert.Equal("1/2", GameHud.instance.objectiveText.text);
         Assert.Same(mission.parkSpot[1].transform, GameHud.instance.spotFinder.worldObject);
+        Assert.False(GameHud.instance.parkTimer.gameObject.activeSelf);
+        Assert.Equal(0, GameHud.instance.parkTimer.GetComponent<Image>().color.a);
         Assert.Equal(1, AchievementsManager.instance.achievements.Find(a => a.type == AchievementsManager.AchievementsType.ParkCar).points);
     }
 
