@@ -12,6 +12,10 @@ public class ShopTests
     {
         Player.Boot();
         MenuManager.instance.OpenMenu("Shop");
+        Player.StartMission(0, 0);
+        LoadingScreen.instance.Load(GameData.instance.mainMenuSceneName);
+        Player.RunUntil("MainMenu");
+        MenuManager.instance.OpenMenu("Shop");
         UnityPurchasing.PayForTest();
         Object.FindObjectOfType<IAPCoinsProductButton>().OnPointerClick(new PointerEventData());
         var message = MenuManager.instance.menus[2].menu.GetComponent<MessageMenu>();

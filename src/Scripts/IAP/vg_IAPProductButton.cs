@@ -46,6 +46,12 @@ namespace WelbeVel.IAP
                 priceText.text = IAPProduct.price.ToString();
             }
         }
+        protected virtual void OnDestroy()
+        {
+            if (vg_IAPManagers.instance == null) { return; }
+            vg_IAPManagers.instance.onPurchase.RemoveListener(OnProductPurchase);
+            vg_IAPManagers.instance.onFailPurchase.RemoveListener(OnFailPurchaseProduct);
+        }
         bool onClick;
         public virtual void OnPointerClick(PointerEventData eventData)
         {
