@@ -153,7 +153,7 @@ namespace WelbeVel.Menus
 
         public void CloseMenu(string name)
         {
-            int index = 0;
+            int index = -1;
             for (int i = 0; i < menus.Length; i++)
             {
                 if (menus[i].menu.name == name)
@@ -258,8 +258,7 @@ namespace WelbeVel.Menus
             if (menusHistory.Count == 0)
                 return;
 
-            if (menusHistory[0] == menu)
-                menusHistory.RemoveAt(0);
+            menusHistory.Remove(menu);
         }
 
         public Menu currentMenu

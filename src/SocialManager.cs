@@ -20,7 +20,7 @@ public class SocialManager : Singleton<SocialManager>
 
     public string GetAchievementGlobalID(string id)
     {
-        var leaderBoard = achievementBoard.Find(item => item.Android_ID == id);
+        var leaderBoard = achievementBoard.Find(item => item.GetID() == id);
 
         if (leaderBoard != null)
             return leaderBoard.GetGlobalID();
@@ -37,6 +37,8 @@ public class LeaderBoard
 
     public string GetID()
     {
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+            return iOS_ID;
         return Android_ID;
     }
 

@@ -55,6 +55,9 @@ public class AchievementsTests
         Player.RunUntil("MainMenu");
         m.ProgressAchievement(Type.DriveDistance, 250, true);
         Assert.Equal(25, Reported("drive_1000"));
+        m.achievements[5].startPoints = 500;
+        m.ProgressAchievement(Type.DriveDistance, 750, true);
+        Assert.Equal(50, Reported("drive_1000"));
     }
 
     [Fact]
@@ -67,6 +70,8 @@ public class AchievementsTests
         m.ProgressAchievement(Type.DriveDistance, 500, true);
         m.achievements[1].rewardClaimed = true;
         Social.ReportProgress("CgkI_other", 100, ok => { });
+        SocialManager.instance.achievementBoard.Add(new LeaderBoard { Global_ID = "old", Android_ID = "CgkI_old" });
+        Social.ReportProgress("CgkI_old", 100, ok => { });
         var (toClaim, loaded) = (-1, false);
         m.onAchievementsToClaim = n => toClaim = n;
         m.OnAchievementsLoaded = () => loaded = true;

@@ -26,6 +26,9 @@ public class AudioTests
         audio.masterVolume = 0.5f;
         audio.PlayMusic(new AudioClip(), 0.4f);
         audio.PlayOneShot(new AudioClip());
+        audio.Save();
+        AudioListener.volume = 1;
+        audio.Load();
         Assert.Equal((0, false, 0f), (audio.fxAudioSource.oneShots.Count, audio.musicAudioSource.isPlaying, AudioListener.volume));
         audio.SetAudioActive(true);
         Assert.Equal((true, 0.5f, 0.4f), (audio.musicAudioSource.isPlaying, AudioListener.volume, audio.musicAudioSource.volume));
@@ -44,7 +47,17 @@ public class AudioTests
         Assert.Equal(new[] { -40f, 0f, -80f, 0.3f }, new[] { Db("FX"), Db("Music"), Db("Voice"), AudioListener.volume });
         audio.Save();
         audio.fxVolume = 1;
+        AudioListener.volume = 1;
         audio.Load();
-        Assert.Equal((0.5f, -40f), (audio.fxVolume, Db("FX")));
+        Assert.Equal((0.5f, -40f, 0.3f), (audio.fxVolume, Db("FX"), AudioListener.volume));
+    }
+
+    [Fact]
+    public void WorksWithoutAMixer()
+    {
+        Engine.Reset();
+        var audio = new GameObject().AddComponent<AudioManager>();
+        audio.PlayOneShot(new AudioClip());
+        Assert.Single(audio.fxAudioSource.oneShots);
     }
 }

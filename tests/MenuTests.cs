@@ -23,6 +23,7 @@ public class MenuTests
         shop.menuInActive = new[] { new MenuManager.ObjectEffect { gameObject = logo, enable = true } };
         var script = shop.menu.AddComponent<Script>();
         menus.OpenMenu("Shop");
+        menus.CloseMenu("None");
         Assert.Equal((true, false, 1, "Shop"), (shop.menu.activeSelf, logo.activeSelf, script.on, menus.currentMenu.name));
         menus.CloseMenu("Shop");
         Assert.Equal((false, true, 1, "Main"), (shop.menu.activeSelf, logo.activeSelf, script.off, menus.currentMenu.name));
@@ -45,6 +46,11 @@ public class MenuTests
         menus.OpenMenu(1);
         menus.CloseAllMenus();
         Assert.Equal((true, false, 1f), (menus.currentMenu == null, menus.menus[0].menu.activeSelf || menus.menus[1].menu.activeSelf, Time.timeScale));
+        menus.OpenMenu("Message");
+        menus.OpenMenu("RateMe");
+        menus.CloseMenu("Message");
+        menus.CloseCurrentMenu();
+        Assert.Equal((false, true), (menus.menus[2].menu.activeSelf, menus.currentMenu == null));
     }
 
     [Fact]

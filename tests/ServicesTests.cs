@@ -29,6 +29,8 @@ public class ServicesTests
         var s = SocialManager.instance;
         Assert.Equal(("CgkI_level_1", "CgkI_park_5", "park_5", ""),
             (s.GetLeaderBoardID("level_1"), s.GetAchievementID("park_5"), s.GetAchievementGlobalID("CgkI_park_5"), s.GetAchievementGlobalID("CgkI_level_1")));
+        Engine.platform = RuntimePlatform.IPhonePlayer;
+        Assert.Equal(("ios_park_5", "park_5"), (s.GetAchievementID("park_5"), s.GetAchievementGlobalID("ios_park_5")));
     }
 
     [Fact]

@@ -28,5 +28,9 @@ public class StartupTests
         Assert.NotNull(AchievementsManager.instance.SyncedAchievements);
         Assert.Contains("screen: Game Started Up", GoogleAnalyticsV4.instance.hits);
         Assert.Equal("Main", WelbeVel.Menus.MenuManager.instance.currentMenu.name);
+        SceneManager.LoadScene(0);
+        Engine.Step(0.1f);
+        new GameObject().AddComponent<AchievementsManager>();
+        Assert.Equal((1, 1), (Object.FindObjectsOfType(typeof(GameData)).Length, LoadingScreen.instance.onSceneChanged.GetInvocationList().Length));
     }
 }

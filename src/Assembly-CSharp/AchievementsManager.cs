@@ -115,6 +115,10 @@ public class AchievementsManager : Singleton<AchievementsManager>
     protected override void Awake()
     {
         base.Awake();
+        if (instance != this)
+        {
+            return;
+        }
         Load();
         LoadingScreen.instance.onSceneChanged += OnSceneChanged;
         startTime = Time.time;
@@ -181,6 +185,10 @@ public class AchievementsManager : Singleton<AchievementsManager>
             }
 
             int index = achievements.FindIndex(item2 => item2.GlobalID == GlobalID);
+            if (index == -1)
+            {
+                continue;
+            }
             item.myAchievement = this.achievements[index];
 
             if (Iachievements[i].completed)
@@ -267,7 +275,7 @@ public class AchievementsManager : Singleton<AchievementsManager>
 
         if (overwrite)
         {
-            float steps = 100f / (float)achievement.endPoints;
+            float steps = 100f / (float)(achievement.endPoints - achievement.startPoints);
             Social.ReportProgress(WelbeVel.Singleton<SocialManager>.instance.GetAchievementID(achievement.GlobalID),
                 (int)((float)points * steps), delegate(bool success)
             {

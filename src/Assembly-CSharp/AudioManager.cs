@@ -137,7 +137,10 @@ public class AudioManager : Singleton<AudioManager>
 		audioSource.bypassReverbZones = true;
 		audioSource.bypassListenerEffects = true;
 		audioSource.spatialBlend = 0f;
-		audioSource.outputAudioMixerGroup = this.masterMixer.FindMatchingGroups(Name)[0];
+		if (this.masterMixer != null)
+		{
+			audioSource.outputAudioMixerGroup = this.masterMixer.FindMatchingGroups(Name)[0];
+		}
 		return audioSource;
 	}
 	public static void SetMusicPouseFX(bool value)
@@ -238,6 +241,7 @@ public class AudioManager : Singleton<AudioManager>
 	public void Load()
 	{
 		this.audioData = (SerializeToString.XmlDeserializeFromString<AudioManager.AudioManagerData>(PlayerPrefs.GetString("AudioManagerData", string.Empty)) ?? this.audioData) ?? new AudioManager.AudioManagerData();
+		AudioListener.volume = (this.audioEnable ? this.masterVolume : 0f);
 		this.ResetVolumeMixer();
 	}
 	private void ResetVolumeMixer()

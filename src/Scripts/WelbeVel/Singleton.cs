@@ -18,6 +18,11 @@ namespace WelbeVel
 
         protected virtual void Awake()
         {
+            if (_instance != null && _instance != this)
+            {
+                Destroy(gameObject);
+                return;
+            }
             _instance = this as T;
             DontDestroyOnLoad(gameObject);
         }
