@@ -275,9 +275,9 @@ public class AchievementsManager : Singleton<AchievementsManager>
 
         if (overwrite)
         {
-            float steps = 100f / (float)(achievement.endPoints - achievement.startPoints);
+            float steps = 100f / (achievement.endPoints - achievement.startPoints);
             Social.ReportProgress(WelbeVel.Singleton<SocialManager>.instance.GetAchievementID(achievement.GlobalID),
-                (int)((float)points * steps), delegate(bool success)
+                (int)(points * steps), delegate(bool success)
             {
                 if (!success)
                     Debug.Log("overwrite Achievement was" + success);

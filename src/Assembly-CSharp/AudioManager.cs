@@ -231,8 +231,7 @@ public class AudioManager : Singleton<AudioManager>
 	}
 	public void PlayRandomOneShot(AudioClip[] audioClip, float volume = 1f, AudioManager.AudioType audioType = AudioManager.AudioType.FX)
 	{
-		int num = UnityEngine.Random.Range(0, audioClip.Length);
-		this.PlayOneShot(audioClip[num], volume, audioType);
+		this.PlayOneShot(audioClip[UnityEngine.Random.Range(0, audioClip.Length)], volume, audioType);
 	}
 	public void Save()
 	{

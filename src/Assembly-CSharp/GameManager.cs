@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Chronos;
 using UnityEngine;
 using WelbeVel;
@@ -101,15 +100,14 @@ public class GameManager : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(this.currentMissions.gameObject);
 		}
-		this.currentMissions = (UnityEngine.Object.Instantiate(LevelManager.instance.GetMission()) as Mission);
+		this.currentMissions = UnityEngine.Object.Instantiate(LevelManager.instance.GetMission());
 		this.currentMissions.gameObject.SetActive(true);
 		this.currentMissions.StartMission();
 	}
 
 	public void NextObjective()
 	{
-		bool flag = this.currentMissions.ActivateNextParkSpot();
-		if (flag)
+		if (this.currentMissions.ActivateNextParkSpot())
 		{
 			this.GameFinish();
 			return;
@@ -153,8 +151,7 @@ public class GameManager : MonoBehaviour
 	private void Update_GameRewind()
 	{
 		this.rewindCounter -= Time.deltaTime;
-		bool flag = this.gameHud.timerUI.time >= this.currentMissions.missionTime - 1f;
-		if (flag || this.rewindCounter < 0f)
+		if (this.gameHud.timerUI.time >= this.currentMissions.missionTime - 1f || this.rewindCounter < 0f)
 		{
 			this.state.SetState(GameManager.GameState.GameStartUp, false);
 		}
@@ -236,6 +233,6 @@ public class GameManager : MonoBehaviour
 	{
 		Singleton<GameData>.instance.AddMoney(this.currentMissions.reward);
 		MissionCompletedMenu missionCompletedMenu = MenuManager.instance.menus[this.GameFinishMenuName].menu.GetComponent<MissionCompletedMenu>();
-		missionCompletedMenu.reward.text = UtilityFunctions.ConvertToMoney((int)((float)this.currentMissions.reward * 1.5f));
+		missionCompletedMenu.reward.text = UtilityFunctions.ConvertToMoney((int)(this.currentMissions.reward * 1.5f));
 	}
 }

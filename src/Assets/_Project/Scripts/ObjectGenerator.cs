@@ -71,7 +71,7 @@ public class ObjectGenerator : MonoBehaviour
                 if (tagedObj.tag == tagPrefab.tag)
                 {
 
-                    GameObject obj = (GameObject)Instantiate(tagPrefab.prefabs[Random.Range(0, tagPrefab.prefabs.Count)]);
+                    GameObject obj = Instantiate(tagPrefab.prefabs[Random.Range(0, tagPrefab.prefabs.Count)]);
                     obj.transform.position = tagedObj.transform.position;
                     obj.transform.rotation = tagedObj.transform.rotation;
 
