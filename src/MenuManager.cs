@@ -74,13 +74,13 @@ namespace WelbeVel.Menus
             for (int i = 0; i < menus.Length; i++)
             {
                 Menu menu = menus[i];
-                MessageMenu menuType = menu.menu.GetComponent<MessageMenu>();
+                MessageMenu messageMenu = menu.menu.GetComponent<MessageMenu>();
 
-                if (menuType != null)
+                if (messageMenu != null)
                 {
-                    if (!messagesWindows.ContainsKey(menuType.messageType))
+                    if (!messagesWindows.ContainsKey(messageMenu.messageType))
                     {
-                        messagesWindows.Add(menuType.messageType, new MessageWindowsInfo() { index = i, messageMenu = menuType });
+                        messagesWindows.Add(messageMenu.messageType, new MessageWindowsInfo() { index = i, messageMenu = messageMenu });
                     }
                 }
 

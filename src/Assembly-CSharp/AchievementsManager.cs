@@ -184,7 +184,7 @@ public class AchievementsManager : Singleton<AchievementsManager>
                 continue;
             }
 
-            int index = achievements.FindIndex(item2 => item2.GlobalID == GlobalID);
+            int index = achievements.FindIndex(achievement => achievement.GlobalID == GlobalID);
             if (index == -1)
             {
                 continue;
@@ -286,10 +286,10 @@ public class AchievementsManager : Singleton<AchievementsManager>
         else if (!overwrite)
         {
             GooglePlayGames.PlayGamesPlatform.Instance.IncrementAchievement(WelbeVel.Singleton<SocialManager>.instance.GetAchievementID(achievement.GlobalID),
-                points, delegate(bool success2)
+                points, delegate(bool success)
             {
-                if (!success2)
-                    Debug.Log("incremental Achievement was" + success2);
+                if (!success)
+                    Debug.Log("incremental Achievement was" + success);
             });
         }
     }

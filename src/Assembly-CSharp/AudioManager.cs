@@ -35,11 +35,11 @@ public class AudioManager : Singleton<AudioManager>
 		}
 		set
 		{
-			float num = Mathf.Clamp01(value);
-			this.audioData.masterVolume = num;
+			float volume = Mathf.Clamp01(value);
+			this.audioData.masterVolume = volume;
 			if (this.audioEnable)
 			{
-				AudioListener.volume = num;
+				AudioListener.volume = volume;
 			}
 		}
 	}
@@ -91,9 +91,9 @@ public class AudioManager : Singleton<AudioManager>
 	public AudioManager.AudioManagerData audioData;
 	protected override void Awake()
 	{
-		this.musicAudioSource = this.CreateAudioAudioSource("Music");
-		this.fxAudioSource = this.CreateAudioAudioSource("FX");
-		this.voiceAudioSource = this.CreateAudioAudioSource("Voice");
+		this.musicAudioSource = this.CreateAudioSource("Music");
+		this.fxAudioSource = this.CreateAudioSource("FX");
+		this.voiceAudioSource = this.CreateAudioSource("Voice");
 		this.Load();
 	}
 	private void Start()
@@ -126,7 +126,7 @@ public class AudioManager : Singleton<AudioManager>
 			AudioListener.volume = 0f;
 		}
 	}
-	private AudioSource CreateAudioAudioSource(string Name)
+	private AudioSource CreateAudioSource(string Name)
 	{
 		GameObject audioObject = new GameObject(Name);
 		audioObject.transform.parent = base.gameObject.transform;
