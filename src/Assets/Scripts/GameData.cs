@@ -64,7 +64,7 @@ public class GameData : Singleton<GameData> {
 	}
 	void GetFreeCoints()
 	{
-		if(freeCoinsDate + 864000000000 < DateTime.Now.ToFileTime())
+		if(freeCoinsDate + TimeSpan.TicksPerDay < DateTime.Now.ToFileTime())
 		{
 			freeCoinsDate = DateTime.Now.ToFileTime();
 			PlayerPrefs.SetString("freeCoinsDate" , freeCoinsDate.ToString());
@@ -75,7 +75,7 @@ public class GameData : Singleton<GameData> {
 
     long randomCoinDate;
     public bool LastTimeFreeCoin() {
-        if (randomCoinDate + 36000000000 < DateTime.Now.ToFileTime() && totalCoins < 80)
+        if (randomCoinDate + TimeSpan.TicksPerHour < DateTime.Now.ToFileTime() && totalCoins < 80)
         {
             return true;
         }
